@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CharacterManager : SingletonMonoBhaviour<CharacterManager> {
+    /// <summary>
+    /// Live counts per creature type; the array has six slots, so type values must stay below six.
+    /// </summary>
+    private int[] _hasCharacters = new int[6];
+    private List<Character> _characterList = new List<Character>();
+
+    public void Register(Character c)
+    {
+        _characterList.Add(c);
+        _hasCharacters[(int) c.Status.type]++;
+    }
+
+    public void Unregister(Character c)
+    {
+        _characterList.Remove(c);
+        _hasCharacters[(int) c.Status.type]--;
+    }
+
+    public bool HasCharacter(CharacterType type)
+    {
+        return _hasCharacters[(int) type] > 0;
+    }
+
+    public Character Find(CharacterType type)
+    {
+        return _characterList.Find(c => { return (c.Status.type == type); });
+    }
+}
