@@ -95,7 +95,7 @@ public class Character : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         smokePrefab.transform.localScale = transform.localScale;
         
         CharacterTransformer.I.Unregister(this);
-        SaveManager.I.Data._releaseCounters[(int) Status.type]--;
+        SaveManager.I.Data._releaseCounters[(int) Status.type]++;
         Destroy(this.gameObject);
     }
 
@@ -308,6 +308,7 @@ public class Character : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         {
             isTouched = true;
             CharacterTransformer.I.Register(this);
+            _stateContext.ChangeState(CharacterStateEnum.Damage);
         }
     }
     

@@ -11,16 +11,14 @@ public class SaveManager : Singleton<SaveManager> {
 
     public void Write()
     {
-        // Reads and writes straight at the persistent data folder path itself, not at a file
-        // inside it.
-        string path = Application.persistentDataPath;
+        string path = Path.Combine(Application.persistentDataPath, "SaveData.json");
         string str = JsonUtility.ToJson(_saveData);
         File.WriteAllText(path, str);
     }
 
     public void Read()
     {
-        string path = Application.persistentDataPath;
+        string path = Path.Combine(Application.persistentDataPath, "SaveData.json");
         if (File.Exists(path))
         {
             string str = File.ReadAllText(path);

@@ -8,6 +8,8 @@ public class SystemManager : MonoBehaviour
         QualitySettings.vSyncCount = 0;
         // vSyncCount must be 0, otherwise targetFrameRate is ignored.
         Application.targetFrameRate = 60;
+
+        Singleton<SaveManager>.I.Read();
     }
 
     private void OnApplicationPause(bool pauseStatus)
