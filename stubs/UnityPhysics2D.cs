@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (not Unity itself): plain 2D physics. Bodies move by their
 // velocity; circles and axis-aligned boxes that begin to touch both get OnCollisionEnter2D at the
 // velocities they met with, then bodies are pushed out and lose their speed into what they touch.
+// An object that a script has destroyed this frame touches nothing more.
 namespace UnityEngine
 {
     public class Rigidbody2D : Component
@@ -110,6 +111,10 @@ namespace UnityEngine
             }
             foreach (var contact in contacts.Where(c => !_touching.Contains((c.a.GetInstanceID(), c.b.GetInstanceID()))))
             {
+                if (Engine.Destroying(contact.a.gameObject) || Engine.Destroying(contact.b.gameObject))
+                {
+                    continue;
+                }
                 Engine.Send(contact.a.gameObject, "OnCollisionEnter2D", new Collision2D(contact.b.gameObject));
                 Engine.Send(contact.b.gameObject, "OnCollisionEnter2D", new Collision2D(contact.a.gameObject));
             }
