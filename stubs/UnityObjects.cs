@@ -78,11 +78,6 @@ namespace UnityEngine
         {
             return _id;
         }
-
-        public override string ToString()
-        {
-            return name;
-        }
     }
 
     public sealed class GameObject : Object
