@@ -101,18 +101,21 @@ namespace UnityEngine
         /// <summary>The host lifts every finger.</summary>
         public static void FingersUp()
         {
-            for (int i = 0; i < _touches.Count; i++)
-            {
-                _touches[i] = new Touch { fingerId = _touches[i].fingerId, position = _touches[i].position, phase = TouchPhase.Ended };
-            }
+            SetPhases(TouchPhase.Ended);
         }
 
         internal static void EndFrame()
         {
             _touches.RemoveAll(t => t.phase == TouchPhase.Ended);
+            SetPhases(TouchPhase.Stationary);
+        }
+
+        /// <summary>Every finger stays where it is, with no movement this frame, in that phase.</summary>
+        private static void SetPhases(TouchPhase phase)
+        {
             for (int i = 0; i < _touches.Count; i++)
             {
-                _touches[i] = new Touch { fingerId = _touches[i].fingerId, position = _touches[i].position, phase = TouchPhase.Stationary };
+                _touches[i] = new Touch { fingerId = _touches[i].fingerId, position = _touches[i].position, phase = phase };
             }
         }
     }
