@@ -95,7 +95,7 @@ public class Player
         {
             var state = character.StateContext?.CurrentState?.GetType().Name.Replace("CharacterState", "") ?? "-";
             var facing = character.transform.localScale.x < 0f ? "right" : "left";
-            var line = $"{character.Status.type} level {character.Status.level} hp {character.Status.hp:0.#} {state} at {OnScreen(camera, character.transform)} facing {facing}";
+            var line = $"{character.Status.type} level {character.Status.level} hp {character.Status.hp:0.#} {state} at {OnScreen(camera, character.transform)} facing {facing} turned {Mathf.DeltaAngle(0f, character.transform.rotation.eulerAngles.z):0}°";
             var message = (Message)Scenes.Field(character, "_message").GetValue(character);
             if (message.gameObject.activeSelf)
             {

@@ -91,7 +91,8 @@ public static class Scenes
         var prefab = Engine.Prefab(type.ToString());
         prefab.tag = "Character";
         prefab.AddComponent<SpriteRenderer>().sprite = new Sprite(type.ToString());
-        prefab.AddComponent<Animator>();
+        // Of the animation controller, only the transition that a script waits on is written.
+        prefab.AddComponent<Animator>().transitions = new[] { ("trgDamage", "Damage", 0.25f, 0.5f) };
         prefab.AddComponent<Rigidbody2D>();
         prefab.AddComponent<CircleCollider2D>().radius = 0.5f;
         Character character = type == CharacterType.Boss ? prefab.AddComponent<CharacterBoss>()

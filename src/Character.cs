@@ -136,7 +136,7 @@ public class Character : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         float z = transform.rotation.eulerAngles.z;
         // Turns the body a twentieth of the way each step toward the pull direction, so it leans
         // with the tilt instead of snapping to it.
-        float deltaZ = Mathf.DeltaAngle(z, Vector2.Angle(Vector2.down, new Vector2(velocity.x, velocity.y)));
+        float deltaZ = Mathf.DeltaAngle(z, Vector2.SignedAngle(Vector2.down, new Vector2(velocity.x, velocity.y)));
         rigidbody2d.rotation += deltaZ * 0.05f;
 
         _stateContext.CurrentState.OnUpdate();

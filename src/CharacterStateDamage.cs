@@ -6,12 +6,15 @@ using UnityEngine;
 /// </summary>
 public class CharacterStateDamage : CharacterState
 {
+    private bool _entered;
+
     public CharacterStateDamage(CharacterStateContext context) : base(context)
     {
     }
 
     public override void OnEnter()
     {
+        _entered = false;
         Context.Owner.Animator.SetTrigger("trgDamage");
     }
 
@@ -21,9 +24,12 @@ public class CharacterStateDamage : CharacterState
 
     public override void OnUpdate()
     {
-        // This also fires when the trigger has not yet moved the animator into "Damage", so the
-        // state can end on its first update.
-        if (!Context.Owner.Animator.GetCurrentAnimatorStateInfo(0).IsName("Damage"))
+        // Waits while the trigger has not yet moved the animator into "Damage".
+        if (Context.Owner.Animator.GetCurrentAnimatorStateInfo(0).IsName("Damage"))
+        {
+            _entered = true;
+        }
+        else if (_entered)
         {
             Context.ChangeState(CharacterStateEnum.Idle);
         }

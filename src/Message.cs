@@ -39,8 +39,8 @@ public class Message : MonoBehaviour
 
         if (_sequence != null)
         {
-            // Completes any running animation before starting again, so its final hide step runs
-            // before the new display.
+            // Completes any running animation before starting again; completing skips the
+            // sequence's callbacks, so its hide step does not undo the new display.
             _sequence.Kill(true);
         }
 

@@ -279,10 +279,15 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    /// <summary>Keeps its parameters; with no animation controller it is in no named state.</summary>
+    /// <summary>Plays no clips. Its controller is the list of transitions: a trigger is taken at the
+    /// animation step after Update and blends over blendSeconds, in which the current state is still the
+    /// old one, into its state, which plays for seconds and then goes back to the unnamed entry state.</summary>
     public class Animator : Component
     {
+        public (string trigger, string state, float blendSeconds, float seconds)[] transitions = { };
         private readonly Dictionary<string, bool> _parameters = new Dictionary<string, bool>();
+        private (string trigger, string state, float blendSeconds, float seconds) _playing;
+        private float _playingTime;
 
         public void SetBool(string name, bool value)
         {
@@ -296,15 +301,29 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo();
+            bool playing = _playingTime >= _playing.blendSeconds && _playingTime < _playing.blendSeconds + _playing.seconds;
+            return new AnimatorStateInfo { _name = playing ? _playing.state : null };
+        }
+
+        internal void Advance(float seconds)
+        {
+            _playingTime += seconds;
+            foreach (var transition in transitions.Where(t => _parameters.GetValueOrDefault(t.trigger)))
+            {
+                _parameters[transition.trigger] = false;
+                _playing = transition;
+                _playingTime = 0f;
+            }
         }
     }
 
     public struct AnimatorStateInfo
     {
+        internal string _name;
+
         public bool IsName(string name)
         {
-            return false;
+            return name == _name;
         }
     }
 

@@ -86,6 +86,10 @@ public class JobTests : GameTest
         Assert.Equal(1f, boss.Rigidbody.velocity.x, 3);
         Assert.Equal(0.1f, item.GetComponent<Rigidbody2D>().velocity.x, 3);
         Assert.Equal(4.5f, boss.transform.rotation.eulerAngles.z, 1);
+
+        boss.transform.rotation = Quaternion.identity;
+        Do("tilt -1 0");
+        Assert.Equal(-4.5f, Mathf.DeltaAngle(0f, boss.transform.rotation.eulerAngles.z), 1);
     }
 
     [Fact]

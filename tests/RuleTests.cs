@@ -5,14 +5,16 @@ using Object = UnityEngine.Object;
 public class RuleTests : GameTest
 {
     [Fact]
-    public void AFingerDownThatLeavesHpPutsTheCreatureInDamageForAFrame()
+    public void AFingerDownThatLeavesHpPutsTheCreatureInDamageUntilItsAnimationEnds()
     {
         var serval = Make(CharacterType.Serval, 0f);
 
         Do($"down {At(serval)}");
         Assert.Equal("CharacterStateDamage", Mood(serval));
 
-        Do("wait 0.02");
+        Do("wait 0.5");
+        Assert.Equal("CharacterStateDamage", Mood(serval));
+        Do("wait 0.3");
         Assert.Equal("CharacterStateIdle", Mood(serval));
     }
 
@@ -52,7 +54,7 @@ public class RuleTests : GameTest
     {
         var serval = Make(CharacterType.Serval, 0f);
         Do($"down {At(serval)}");
-        Do("wait 9.5");
+        Do("wait 10.2");
         Assert.Equal("CharacterStateIdle", Mood(serval));
         Do("wait 0.6");
         Assert.Equal("CharacterStateSleep", Mood(serval));
