@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class CharacterManager : SingletonMonoBhaviour<CharacterManager> {
+public class CharacterManager : SingletonMonoBehaviour<CharacterManager> {
     /// <summary>
     /// Live counts per creature type; the array has six slots, so type values must stay below six.
     /// </summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class EffectManager : SingletonMonoBhaviour<EffectManager> {
+public class EffectManager : SingletonMonoBehaviour<EffectManager> {
     [SerializeField]
     private GameObject _smoke;
 

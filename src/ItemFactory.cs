@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class ItemFactory : SingletonMonoBhaviour<ItemFactory> {
+public class ItemFactory : SingletonMonoBehaviour<ItemFactory> {
     [SerializeField]
     private Item _itemPrefab;
     

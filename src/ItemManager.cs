@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public class ItemManager : SingletonMonoBhaviour<ItemManager> {
+public class ItemManager : SingletonMonoBehaviour<ItemManager> {
     private List<Item> _itemList = new List<Item>();
 
     public void Register(Item item)

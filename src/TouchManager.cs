@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Merges mouse and first touch into one static Status read through GetStatus.
 /// </summary>
-public class TouchManager : SingletonMonoBhaviour<TouchManager>
+public class TouchManager : SingletonMonoBehaviour<TouchManager>
 {
     public enum Phase
     {

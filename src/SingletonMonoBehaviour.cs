@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class SingletonMonoBhaviour<T> : MonoBehaviour where T : SingletonMonoBhaviour<T>
+public class SingletonMonoBehaviour<T> : MonoBehaviour where T : SingletonMonoBehaviour<T>
 {
     private static T _instance;
 
