@@ -96,7 +96,7 @@ public static class Scenes
         prefab.AddComponent<Rigidbody2D>();
         prefab.AddComponent<CircleCollider2D>().radius = 0.5f;
         Character character = type == CharacterType.Boss ? prefab.AddComponent<CharacterBoss>()
-            : type == CharacterType.Cerulean ? prefab.AddComponent<CharacterCelurean>()
+            : type == CharacterType.Cerulean ? prefab.AddComponent<CharacterCerulean>()
             : prefab.AddComponent<Character>();
         character.Status.type = type;
 

@@ -57,7 +57,7 @@ public class JobTests : GameTest
         Do("tap 270 96");
 
         var enemy = Assert.Single(All<Character>());
-        Assert.IsType<CharacterCelurean>(enemy);
+        Assert.IsType<CharacterCerulean>(enemy);
         Assert.Equal(CharacterType.Cerulean, enemy.Status.type);
         Assert.True(enemy.Rigidbody.velocity.y > 40f);
     }

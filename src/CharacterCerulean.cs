@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-public class CharacterCelurean : Character
+public class CharacterCerulean : Character
 {
     /// <summary>
     /// The enemy registers empty states for every slot so the shared state calls have nothing to
