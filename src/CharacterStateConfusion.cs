@@ -21,7 +21,7 @@ public class CharacterStateConfusion : CharacterState
         var velocityMagnitude = Context.Owner.Rigidbody.velocity.sqrMagnitude;
 
         // Leaves confusion once the body has slowed below the idle threshold.
-        if (Mathf.Abs(velocityMagnitude) < CharacterStateIdle.IdelVelocitySqr)
+        if (Mathf.Abs(velocityMagnitude) < CharacterStateIdle.IdleVelocitySqr)
         {
             Context.ChangeState(CharacterStateEnum.Idle);
         }

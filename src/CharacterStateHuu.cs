@@ -21,7 +21,7 @@ public class CharacterStateHuu : CharacterState
         var velo = Context.Owner.Rigidbody.velocity.magnitude;
         // This compares the plain magnitude against a value named for squared speed, so Huu ends
         // below a speed of 5, unlike Smile which uses sqrMagnitude.
-        if (Mathf.Abs(velo) < CharacterStateIdle.IdelVelocitySqr)
+        if (Mathf.Abs(velo) < CharacterStateIdle.IdleVelocitySqr)
         {
             Context.ChangeState(CharacterStateEnum.Idle);
         }

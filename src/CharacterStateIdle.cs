@@ -6,7 +6,7 @@ public class CharacterStateIdle : CharacterState
     /// <summary>
     /// Shared threshold read by Huu (as a speed) and Smile (as squared speed).
     /// </summary>
-    public static readonly float IdelVelocitySqr = 5f;
+    public static readonly float IdleVelocitySqr = 5f;
     public static readonly float SleepStartTime = 10f;
 
     private float _sleepCountDown = CharacterStateIdle.SleepStartTime;

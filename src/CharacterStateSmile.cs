@@ -27,7 +27,7 @@ public class CharacterStateSmile : CharacterState
     {
         var velo = Context.Owner.Rigidbody.velocity.sqrMagnitude;
         // sqrMagnitude against 5 means Smile ends below a speed of about 2.24.
-        if (Mathf.Abs(velo) < CharacterStateIdle.IdelVelocitySqr)
+        if (Mathf.Abs(velo) < CharacterStateIdle.IdleVelocitySqr)
         {
             Context.ChangeState(CharacterStateEnum.Idle);
         }

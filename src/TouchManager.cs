@@ -36,7 +36,7 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
         return nowStatus;
     }
 
-    public static Phase ConverTouchPhase(TouchPhase phase)
+    public static Phase ConvertTouchPhase(TouchPhase phase)
     {
         switch (phase)
         {
@@ -93,7 +93,7 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
             nowStatus.position = touch.position;
             nowStatus.deltaPosition = touch.deltaPosition;
             nowStatus.deltaTime = touch.deltaTime;
-            nowStatus.phase = ConverTouchPhase(touch.phase);
+            nowStatus.phase = ConvertTouchPhase(touch.phase);
         }
         
         // カメラの座標
