@@ -89,10 +89,10 @@ public class Character : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
     public void Dead()
     {
-        GameObject smokePrefab = EffectManager.I.Create("Smoke");
-        smokePrefab.transform.position = transform.position;
-        smokePrefab.transform.rotation = transform.rotation;
-        smokePrefab.transform.localScale = transform.localScale;
+        GameObject smoke = EffectManager.I.Create("Smoke");
+        smoke.transform.position = transform.position;
+        smoke.transform.rotation = transform.rotation;
+        smoke.transform.localScale = transform.localScale;
         
         CharacterTransformer.I.Unregister(this);
         SaveManager.I.Data._releaseCounters[(int) Status.type]++;
