@@ -3,9 +3,9 @@ using UnityEngine;
 
 public class CharacterManager : SingletonMonoBehaviour<CharacterManager> {
     /// <summary>
-    /// Live counts per creature type; the array has six slots, so type values must stay below six.
+    /// Live counts per creature type, one slot for each type below Max.
     /// </summary>
-    private int[] _hasCharacters = new int[6];
+    private int[] _hasCharacters = new int[(int) CharacterType.Max];
     private List<Character> _characterList = new List<Character>();
 
     public void Register(Character c)

@@ -3,8 +3,8 @@ public class SaveData
 {
     public int _eatCounter;
     /// <summary>
-    /// Per-type counts; six slots, so type values must stay below six.
+    /// Per-type counts, one slot for each type below Max.
     /// </summary>
-    public int[] _createCounters = new int[6];
-    public int[] _releaseCounters = new int[6];
+    public int[] _createCounters = new int[(int) CharacterType.Max];
+    public int[] _releaseCounters = new int[(int) CharacterType.Max];
 }
