@@ -19,6 +19,10 @@ public abstract class GameTest
         Player = new Player(TextWriter.Null);
         Do("tap 270 336");
         Application.targetFrameRate = 0;
+        // A release throws with the last drag, which the touch manager keeps from an earlier test.
+        Do("down 270 336");
+        Do("move 270 336");
+        Do("up");
     }
 
     protected SaveData Save
