@@ -1,8 +1,8 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-/// <summary>One test for each job of the game, played through its scenes and the stand-in's input.</summary>
-public class JobTests : GameTest
+/// <summary>One test for each thing the game does, played through its scenes and the stand-in's input.</summary>
+public class PlayTests : GameTest
 {
     [Fact]
     public void TitleStartButtonLoadsMain()
