@@ -18,10 +18,10 @@ public class CharacterStateConfusion : CharacterState
 
     public override void OnUpdate()
     {
-        var velocityMagnitude = Context.Owner.Rigidbody.velocity.sqrMagnitude;
+        var velocitySqrMagnitude = Context.Owner.Rigidbody.velocity.sqrMagnitude;
 
         // Leaves confusion once the body has slowed below the idle threshold.
-        if (Mathf.Abs(velocityMagnitude) < CharacterStateIdle.IdleVelocitySqr)
+        if (Mathf.Abs(velocitySqrMagnitude) < CharacterStateIdle.IdleVelocitySqr)
         {
             Context.ChangeState(CharacterStateEnum.Idle);
         }
