@@ -40,7 +40,7 @@ public class Frame : MonoBehaviour
         // view is 5 by 10 units.
         var viewSize = new Vector2(_mainCamera.aspect, 1f);
         viewSize *= _mainCamera.orthographicSize * 2f;
-        var frameSize = _frameSize / 2f;
+        var halfFrameSize = _frameSize / 2f;
 
         var collider = _frameColliders[(int)Direction.Top];
         // The top and bottom walls sit one whole view height from the center, so bodies can fly
@@ -65,7 +65,7 @@ public class Frame : MonoBehaviour
         collider = _frameColliders[(int)Direction.Left];
         // Side walls sit just outside the visible edge, with their centers half a thickness out.
         collider.transform.position = new Vector3(
-            -viewSize.x/2f - frameSize - _frameOffsetLeft,
+            -viewSize.x/2f - halfFrameSize - _frameOffsetLeft,
             0,
             0
         );
@@ -73,7 +73,7 @@ public class Frame : MonoBehaviour
 
         collider = _frameColliders[(int)Direction.Right];
         collider.transform.position = new Vector3(
-            viewSize.x/2f + frameSize + _frameOffsetRight,
+            viewSize.x/2f + halfFrameSize + _frameOffsetRight,
             0,
             0
         );
