@@ -9,7 +9,6 @@ public static class Scenes
 {
     public static void Register()
     {
-        Screen.SetResolution(540, 960, true);
         SceneManager.AddScene("Title", BuildTitle);
         SceneManager.AddScene("Main", BuildMain);
     }

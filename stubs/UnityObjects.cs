@@ -366,15 +366,10 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>The device's portrait screen.</summary>
     public static class Screen
     {
-        public static int width { get; private set; } = 540;
-        public static int height { get; private set; } = 960;
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
+        public static int width { get; } = 540;
+        public static int height { get; } = 960;
     }
 }
